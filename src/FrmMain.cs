@@ -425,7 +425,16 @@ namespace Whiteboard
 		{
 			Application.EnableVisualStyles();
 			Application.DoEvents();
-			Application.Run(new FrmMain());
+			// Alone, no host answers the form: no session is joined, so sends go nowhere
+			FrmMain form = new FrmMain();
+			form.ClientSendCurrentCulture += delegate { form.Language = CultureInfo.CurrentUICulture.Name; };
+			form.ClientSendAutoPaste += delegate { form.AutoPaste = false; };
+			form.ClientSendFitToScreen += delegate { form.FitBackgroundImageToScreen = false; };
+			form.ClientSendCloseEvent += delegate { form.Close(); };
+			form.ClientSendMsgEvent += delegate(string message) { Console.WriteLine(message); };
+			form.ClientSendObjectEvent += delegate {};
+			form.ClientSendDataEvent += delegate {};
+			Application.Run(form);
 		}
 		#endregion
 
