@@ -47,9 +47,11 @@ namespace Whiteboard
 
 		private void buttonCancel_Click(object sender, System.EventArgs e)
 		{
+			// The owner cannot close while it is disabled under this modal dialog: Cancel comes once the dialog is gone
+			Close();
 			if(Cancel != null)
 			{
-				Cancel();
+				(Owner != null ? (Control)Owner : this).BeginInvoke(Cancel);
 			}
 		}
 	}

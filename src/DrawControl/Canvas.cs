@@ -616,10 +616,6 @@ namespace DrawControl
 			}
 			Focus();
 			IsRightMouseDown = false;
-			if(OwnerBounds.IsEmpty == false)
-			{
-				Cursor.Clip = OwnerBounds;
-			}
 			mouseDownPoint = lastPoint = e.Location;
 			switch(activeUtil)
 			{
@@ -668,6 +664,12 @@ namespace DrawControl
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
+			// While a button is down the cursor is kept inside OwnerBounds (Mono's Cursor.Clip does nothing)
+			Point cursor = Cursor.Position;
+			if(e.Button != MouseButtons.None && OwnerBounds.IsEmpty == false && OwnerBounds.Contains(cursor) == false)
+			{
+				Cursor.Position = new Point(Math.Max(OwnerBounds.Left, Math.Min(OwnerBounds.Right - 1, cursor.X)), Math.Max(OwnerBounds.Top, Math.Min(OwnerBounds.Bottom - 1, cursor.Y)));
+			}
 			if(moving)
 			{
 				foreach(GraphBase graph in SelectedGraphs(typeof(GraphBase)))
@@ -696,7 +698,6 @@ namespace DrawControl
 			{
 				return;
 			}
-			Cursor.Clip = Rectangle.Empty;
 			OnMouseMove(e);
 			if(moving && e.Location != mouseDownPoint)
 			{
