@@ -141,6 +141,7 @@ namespace Whiteboard.Tests
 			});
 		}
 
+		/// <summary>Presses the message box's button of that name (Mono's buttons do not all carry their DialogResult).</summary>
 		protected static void Answer(MethodInvoker action, DialogResult result)
 		{
 			WhileModal(action, delegate(Form open)
@@ -148,7 +149,7 @@ namespace Whiteboard.Tests
 				foreach(Control control in open.Controls)
 				{
 					Button button = control as Button;
-					if(button != null && button.DialogResult == result)
+					if(button != null && button.Text.Replace("&", "") == result.ToString())
 					{
 						button.PerformClick();
 						return true;
