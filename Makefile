@@ -5,9 +5,11 @@ all:
 	$(XBUILD) tests/Whiteboard.Tests.csproj
 
 # The console runner is copied beside the exe: FrmMain finds its localization file next to Application.ExecutablePath.
+# A home of their own keeps the tests' file dialogs from the user's dialog history.
 test: all
 	cp /usr/lib/nunit/nunit-console.exe /usr/lib/nunit/nunit-console.exe.config bin/
-	cd bin && mono nunit-console.exe Whiteboard.Tests.dll -noshadow -nologo
+	rm -rf obj/home && mkdir -p obj/home
+	cd bin && HOME=$(CURDIR)/obj/home mono nunit-console.exe Whiteboard.Tests.dll -noshadow -nologo
 
 clean:
 	rm -rf bin obj

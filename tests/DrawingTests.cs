@@ -13,11 +13,6 @@ namespace Whiteboard.Tests
 	{
 		private static readonly Color Red = Color.FromArgb(255, 0, 0);
 
-		private string TempFile(string name)
-		{
-			return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + name);
-		}
-
 		private string BluePicture()
 		{
 			string path = TempFile(".png");

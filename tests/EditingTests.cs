@@ -174,7 +174,7 @@ namespace Whiteboard.Tests
 			Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.Cancel);
 			Assert.AreEqual(2, canvas.GraphList.Count);
 
-			string project = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".swb");
+			string project = TempFile(".swb");
 			WithFile(delegate { Click("mnuItemFileSaveAsProject_Click", null); }, (FileDialog)Get(form, "saveFileDialog1"), project, 1);
 			Guid second = canvas.GraphList[1].Id;
 			Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.No);
@@ -190,7 +190,7 @@ namespace Whiteboard.Tests
 			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), project, 1);
 			Assert.AreEqual(3, canvas.GraphList.Count);
 
-			string junk = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".swb");
+			string junk = TempFile(".swb");
 			File.WriteAllText(junk, "not a project");
 			canvas.UndoStatus = false;
 			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using DrawControl;
@@ -38,6 +39,14 @@ namespace Whiteboard.Tests
 			whiteboard.Show();
 			Application.DoEvents();
 			return whiteboard;
+		}
+
+		private static readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "whiteboard-tests-" + Guid.NewGuid().ToString("N"))).FullName;
+
+		/// <summary>A new file name in a folder of the tests' own, which keeps the file dialogs' listing short.</summary>
+		protected static string TempFile(string ending)
+		{
+			return Path.Combine(folder, Guid.NewGuid().ToString("N") + ending);
 		}
 
 		protected static object Get(object target, string name)
@@ -109,7 +118,7 @@ namespace Whiteboard.Tests
 			timer.Interval = 100;
 			timer.Tick += delegate
 			{
-				foreach(Form open in Application.OpenForms)
+				foreach(Form open in new System.Collections.ArrayList(Application.OpenForms))
 				{
 					if(open.Visible && !(open is FrmMain) && answer(open))
 					{
@@ -129,7 +138,7 @@ namespace Whiteboard.Tests
 			}
 		}
 
-		/// <summary>Picks the file and file type in the open or save dialog and presses its button.</summary>
+		/// <summary>Picks the file and file type in the open or save dialog and presses its button, again while the dialog is still busy.</summary>
 		protected static void WithFile(MethodInvoker action, FileDialog dialog, string path, int filterIndex)
 		{
 			WhileModal(action, delegate(Form open)
@@ -137,7 +146,7 @@ namespace Whiteboard.Tests
 				((ComboBox)Get(dialog, "fileTypeComboBox")).SelectedIndex = filterIndex - 1;
 				((ComboBox)Get(dialog, "fileNameComboBox")).Text = path;
 				((Button)Get(dialog, "openSaveButton")).PerformClick();
-				return true;
+				return open.Visible == false;
 			});
 		}
 

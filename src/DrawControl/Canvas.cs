@@ -172,12 +172,7 @@ namespace DrawControl
 				penColor = color;
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(GraphBase));
-			foreach(GraphBase graph in changed)
-			{
-				graph.Color = color;
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(GraphBase), delegate(GraphBase graph) { graph.Color = color; });
 		}
 
 		public void SetPenWidth(int width, bool forNewGraphs)
@@ -187,12 +182,7 @@ namespace DrawControl
 				penWidth = width;
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(GraphBase));
-			foreach(GraphBase graph in changed)
-			{
-				graph.Width = width;
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(GraphBase), delegate(GraphBase graph) { graph.Width = width; });
 		}
 
 		public void SetFontFamily(FontFamily family, bool forNewGraphs)
@@ -202,12 +192,7 @@ namespace DrawControl
 				fontFamily = family.Name;
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(TextGraph));
-			foreach(TextGraph graph in changed)
-			{
-				graph.FontFamily = family.Name;
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(TextGraph), delegate(GraphBase graph) { ((TextGraph)graph).FontFamily = family.Name; });
 		}
 
 		public void SetFontSize(int size, bool forNewGraphs)
@@ -217,12 +202,7 @@ namespace DrawControl
 				fontSize = size;
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(TextGraph));
-			foreach(TextGraph graph in changed)
-			{
-				graph.FontSize = size;
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(TextGraph), delegate(GraphBase graph) { ((TextGraph)graph).FontSize = size; });
 		}
 
 		public void SetFontStyle(FontStyle style, bool forNewGraphs)
@@ -232,12 +212,7 @@ namespace DrawControl
 				fontStyle = style;
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(TextGraph));
-			foreach(TextGraph graph in changed)
-			{
-				graph.FontStyle = style;
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(TextGraph), delegate(GraphBase graph) { ((TextGraph)graph).FontStyle = style; });
 		}
 
 		public void SetPointerImage(Image image, bool forNewGraphs)
@@ -247,12 +222,7 @@ namespace DrawControl
 				pointerImage = new Bitmap(image);
 				return;
 			}
-			ArrayList changed = BeginChange(typeof(PointerGraph));
-			foreach(PointerGraph graph in changed)
-			{
-				graph.Image = new Bitmap(image);
-			}
-			EndChange(changed);
+			ChangeSelected(typeof(PointerGraph), delegate(GraphBase graph) { ((PointerGraph)graph).Image = new Bitmap(image); });
 		}
 
 		public void SetPictureImage(Bitmap image, int x, int y)
@@ -502,6 +472,19 @@ namespace DrawControl
 			{
 				GraphAdded(graph);
 			}
+		}
+
+		private delegate void GraphChange(GraphBase graph);
+
+		/// <summary>Changes the selected graphs of a kind (the right-clicked one) and tells the session.</summary>
+		private void ChangeSelected(Type type, GraphChange change)
+		{
+			ArrayList changed = BeginChange(type);
+			foreach(GraphBase graph in changed)
+			{
+				change(graph);
+			}
+			EndChange(changed);
 		}
 
 		/// <summary>The selected graphs of a kind, in drawing order; when there are any, the state before the change can be undone.</summary>
