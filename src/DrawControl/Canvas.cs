@@ -44,8 +44,8 @@ namespace DrawControl
 
 		#region Messages
 		// A GraphChanged message is an ArrayList: one of these names, then its data.
-		public const string MESSAGE_GRAPHS = "Graphs";
-		public const string MESSAGE_BACKGROUND = "Background";
+		private const string MESSAGE_GRAPHS = "Graphs";
+		private const string MESSAGE_BACKGROUND = "Background";
 		private const string CLIPBOARD_FORMAT = "DrawControl.GraphList";
 		private const int PASTE_OFFSET = 10;
 		#endregion
