@@ -311,8 +311,7 @@ namespace DrawControl
 			{
 				return;
 			}
-			graphs = FromBytes(undoStack.Pop());
-			selection.RemoveAll(delegate(Guid id) { return Find(id) == null; });
+			ReplaceGraphs(FromBytes(undoStack.Pop()));
 			OnUndoEnabled();
 			SendMessage(MESSAGE_GRAPHS, graphs);
 			Invalidate();
@@ -438,8 +437,7 @@ namespace DrawControl
 				ArrayList message = (ArrayList)data;
 				if((string)message[0] == MESSAGE_GRAPHS)
 				{
-					graphs = (GraphList)message[1];
-					selection.RemoveAll(delegate(Guid id) { return Find(id) == null; });
+					ReplaceGraphs((GraphList)message[1]);
 				}
 				else if((string)message[0] == MESSAGE_BACKGROUND)
 				{
@@ -518,6 +516,13 @@ namespace DrawControl
 				}
 			}
 			return selected;
+		}
+
+		/// <summary>Takes another state of the graphs; graphs that are gone drop out of the selection.</summary>
+		private void ReplaceGraphs(GraphList list)
+		{
+			graphs = list;
+			selection.RemoveAll(delegate(Guid id) { return Find(id) == null; });
 		}
 
 		private GraphBase Find(Guid id)
