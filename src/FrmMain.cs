@@ -59,7 +59,7 @@ namespace Whiteboard
 		{
 			get
 			{
-				return panelMainMenu.Enabled;
+				return !panelMainMenu.Enabled;
 			}
 			set
 			{
@@ -1786,7 +1786,7 @@ namespace Whiteboard
 		private void MeasureItems(object sender, MeasureItemEventArgs e)
 		{
 			e.ItemHeight = 16;
-			e.ItemWidth = 1;
+			e.ItemWidth = 16;
 		}
 
 		private void ClickItems(object sender, System.EventArgs e)

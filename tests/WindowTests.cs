@@ -92,17 +92,19 @@ namespace Whiteboard.Tests
 		[Test]
 		public void LockFormShowsTheWaitDialogWhoseCancelClosesTheWhiteboard()
 		{
-			bool menuEnabled = true;
+			bool menuEnabled = true, locked = false;
 			string size = null;
 			form.UpComingBytSize = 4096;
 			WhileModal(delegate { form.LockForm = true; }, delegate(Form open)
 			{
 				menuEnabled = ((Panel)Get(open.Owner, "panelMainMenu")).Enabled;
+				locked = form.LockForm;
 				size = ((Label)Get(open, "labelSize")).Text;
 				((Button)Get(open, "buttonCancel")).PerformClick();
 				return true;
 			});
 			Assert.IsFalse(menuEnabled);
+			Assert.IsTrue(locked);
 			StringAssert.Contains("4", size);
 			Assert.IsTrue(form.IsDisposed);
 		}
@@ -120,6 +122,7 @@ namespace Whiteboard.Tests
 			});
 			Assert.IsFalse(dialog.Visible);
 			Assert.IsTrue(((Panel)Get(form, "panelMainMenu")).Enabled);
+			Assert.IsFalse(form.LockForm);
 		}
 	}
 }
