@@ -132,7 +132,12 @@ namespace DrawControl
 			{
 				if(DrawBitmap)
 				{
-					MakeDrawing();
+					drawing = new Bitmap(Math.Max(1, ClientSize.Width), Math.Max(1, ClientSize.Height));
+					using(Graphics graphics = Graphics.FromImage(drawing))
+					{
+						Render(graphics, false);
+					}
+					DrawBitmap = false;
 				}
 				return drawing;
 			}
@@ -763,20 +768,6 @@ namespace DrawControl
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Render(e.Graphics, true);
-			if(DrawBitmap)
-			{
-				MakeDrawing();
-			}
-		}
-
-		private void MakeDrawing()
-		{
-			drawing = new Bitmap(Math.Max(1, ClientSize.Width), Math.Max(1, ClientSize.Height));
-			using(Graphics graphics = Graphics.FromImage(drawing))
-			{
-				Render(graphics, false);
-			}
-			DrawBitmap = false;
 		}
 
 		/// <summary>Background, graphs and, with marks, the graph being drawn and the selection marks.</summary>
@@ -805,9 +796,7 @@ namespace DrawControl
 				pen.DashStyle = DashStyle.Dash;
 				foreach(GraphBase graph in SelectedGraphs(typeof(GraphBase)))
 				{
-					Rectangle bounds = graph.Bounds;
-					bounds.Inflate(graph.Width / 2 + 3, graph.Width / 2 + 3);
-					graphics.DrawRectangle(pen, bounds);
+					graphics.DrawRectangle(pen, graph.OuterBounds);
 				}
 			}
 		}

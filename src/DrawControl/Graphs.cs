@@ -22,11 +22,20 @@ namespace DrawControl
 		public abstract void Draw(Graphics graphics);
 		public abstract void Move(int dx, int dy);
 
+		/// <summary>The bounds with room for the pen and 3 pixels around: the selection mark and the hit area of a plain graph.</summary>
+		public Rectangle OuterBounds
+		{
+			get
+			{
+				Rectangle bounds = Bounds;
+				bounds.Inflate(Width / 2 + 3, Width / 2 + 3);
+				return bounds;
+			}
+		}
+
 		public virtual bool HitTest(Point point)
 		{
-			Rectangle bounds = Bounds;
-			bounds.Inflate(Width / 2 + 3, Width / 2 + 3);
-			return bounds.Contains(point);
+			return OuterBounds.Contains(point);
 		}
 
 		protected bool NearSegment(Point point, Point a, Point b)
