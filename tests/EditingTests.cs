@@ -132,12 +132,7 @@ namespace Whiteboard.Tests
 		public void RightClickShowsTheMenuOfTheGraphAndChangesOnlyThatGraph()
 		{
 			Rectangles(2);
-			Tool("tbText");
-			Mouse("OnMouseDown", MouseButtons.Left, 20, 100);
-			((TextBox)Get(canvas, "textBox")).Text = "note";
-			Tool("tbPointer");
-			Mouse("OnMouseDown", MouseButtons.Left, 200, 100);
-			canvas.SetPictureImage(new Bitmap(20, 20), 300, 100);
+			TextPointerAndPicture(20, 100);
 			MenuItem red = ((ContextMenu)Get(form, "contextMenuColors")).MenuItems[16];
 			MenuItem width8 = ((ContextMenu)Get(form, "contextMenuWidths")).MenuItems[7];
 

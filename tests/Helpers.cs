@@ -99,6 +99,17 @@ namespace Whiteboard.Tests
 			Mouse("OnMouseUp", MouseButtons.Left, x2, y2);
 		}
 
+		/// <summary>Adds a text graph at textX, y and a pointer at 200, y through their tools, then a picture at 300, y.</summary>
+		protected void TextPointerAndPicture(int textX, int y)
+		{
+			Tool("tbText");
+			Mouse("OnMouseDown", MouseButtons.Left, textX, y);
+			((TextBox)Get(canvas, "textBox")).Text = "note";
+			Tool("tbPointer");
+			Mouse("OnMouseDown", MouseButtons.Left, 200, y);
+			canvas.SetPictureImage(new Bitmap(20, 20), 300, y);
+		}
+
 		protected void Key(Keys keys)
 		{
 			Call(form, "FrmMain_KeyDown", form, new KeyEventArgs(keys));

@@ -42,12 +42,7 @@ namespace Whiteboard.Tests
 		{
 			Tool("tbRectangle");
 			Drag(20, 20, 60, 50);
-			Tool("tbText");
-			Mouse("OnMouseDown", MouseButtons.Left, 100, 20);
-			((TextBox)Get(canvas, "textBox")).Text = "hi";
-			Tool("tbPointer");
-			Mouse("OnMouseDown", MouseButtons.Left, 200, 20);
-			canvas.SetPictureImage(new Bitmap(10, 10), 300, 20);
+			TextPointerAndPicture(100, 20);
 			Assert.AreEqual(4, peerCanvas.GraphList.Count);
 			Assert.IsInstanceOf(typeof(TextGraph), peerCanvas.GraphList[1]);
 			Assert.AreEqual(canvas.GraphList[3].Id, peerCanvas.GraphList[3].Id);
