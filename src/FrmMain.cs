@@ -2216,7 +2216,7 @@ namespace Whiteboard
 				switch(MessageBox.Show(this, FileModifiedMessage1+" "+filePath+FileModifiedMessage2, Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation))
 				{
 					case DialogResult.Yes:
-						SaveDocument(SaveType.Save);
+						abort = SaveDocument(SaveType.Save);
 						break;
 					case DialogResult.Cancel:
 						abort = false;
@@ -2243,16 +2243,15 @@ namespace Whiteboard
 				switch(MessageBox.Show(this, FileModifiedMessage1+" "+filePath+FileModifiedMessage2, Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation))
 				{
 					case DialogResult.Yes:
-						SaveDocument(SaveType.Save);
+						abort = SaveDocument(SaveType.Save);
 						break;
 					case DialogResult.Cancel:
 						abort = false;
 						break;
 				}
 			}
-			if(abort == true)
+			if(abort == true && OpenDocument())
 			{
-				OpenDocument();
 				canvas.SendAll();
 				canvas.UndoStatus = false;
 				canvas.ReceivedStatus = false;
@@ -3148,29 +3147,30 @@ namespace Whiteboard
 
 
 		#region OpenDocument
-		private void OpenDocument()
+		private bool OpenDocument()
 		{
 			openFileDialog1.FileName = "";
 			openFileDialog1.Filter = FileFilterProject;
 			if(openFileDialog1.ShowDialog() == DialogResult.OK)
 			{
-				filePath = openFileDialog1.FileName;
 				try
 				{
 					using(Stream stream = new FileStream(openFileDialog1.FileName, FileMode.Open, FileAccess.Read))
 					{
-						SerializationEventArgs sea = new SerializationEventArgs(new BinaryFormatter(), stream, openFileDialog1.FileName);
-						try
-						{
-							canvas.GraphList = (GraphList)sea.Formatter.Deserialize(sea.SerializationStream);
-							canvas.ReceivedStatus = false;
-						}
-						catch(Exception) { }
+						SerializationEventArgs sea = new SerializationEventArgs(new BinaryFormatter() { Binder = new GraphListBinder() }, stream, openFileDialog1.FileName);
+						canvas.GraphList = (GraphList)sea.Formatter.Deserialize(sea.SerializationStream);
+						canvas.ReceivedStatus = false;
 						canvas.Refresh();
+						filePath = openFileDialog1.FileName;
+						return true;
 					}
 				}
-				catch(Exception) { }
+				catch(Exception exception)
+				{
+					MessageBox.Show(this, exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
+			return false;
 		}
 		#endregion
 
@@ -3233,8 +3233,9 @@ namespace Whiteboard
 					return true;
 				}
 			}
-			catch(Exception)
+			catch(Exception exception)
 			{
+				MessageBox.Show(this, exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return false;
 			}
 		}

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using DrawControl;
 using NUnit.Framework;
@@ -168,6 +170,10 @@ namespace Whiteboard.Tests
 			Rectangles(2);
 			Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.Cancel);
 			Assert.AreEqual(2, canvas.GraphList.Count);
+			// Yes, but the save fails: the user is told and the drawing stays
+			typeof(FrmMain).GetField("filePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, "/dev/full");
+			Assert.IsTrue(Answer(delegate { Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.Yes); }, DialogResult.OK));
+			Assert.AreEqual(2, canvas.GraphList.Count);
 
 			string project = TempFile(".swb");
 			WithFile(delegate { Click("mnuItemFileSaveAsProject_Click", null); }, (FileDialog)Get(form, "saveFileDialog1"), project, 1);
@@ -188,7 +194,17 @@ namespace Whiteboard.Tests
 			string junk = TempFile(".swb");
 			File.WriteAllText(junk, "not a project");
 			canvas.UndoStatus = false;
-			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1);
+			Answer(delegate { WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1); }, DialogResult.OK);
+			Assert.AreEqual(3, canvas.GraphList.Count);
+
+			// A file from elsewhere that holds graphs of a kind no whiteboard makes is not opened
+			GraphList foreign = new GraphList();
+			foreign.Add(new ForeignGraph());
+			using(Stream stream = File.Create(junk))
+			{
+				new BinaryFormatter().Serialize(stream, foreign);
+			}
+			Answer(delegate { WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1); }, DialogResult.OK);
 			Assert.AreEqual(3, canvas.GraphList.Count);
 		}
 
@@ -202,6 +218,24 @@ namespace Whiteboard.Tests
 			Clipboard.SetText("text");
 			Call(form, "WndProc", drawClipboard);
 			Assert.IsFalse(Item("mnuItemEditPaste").Enabled);
+		}
+	}
+
+	/// <summary>A graph of a kind that the whiteboard does not make.</summary>
+	[Serializable]
+	public class ForeignGraph : GraphBase
+	{
+		public override Rectangle Bounds
+		{
+			get { return Rectangle.Empty; }
+		}
+
+		public override void Draw(Graphics graphics)
+		{
+		}
+
+		public override void Move(int dx, int dy)
+		{
 		}
 	}
 }

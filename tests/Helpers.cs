@@ -161,9 +161,10 @@ namespace Whiteboard.Tests
 			});
 		}
 
-		/// <summary>Presses the message box's button of that name (Mono's buttons do not all carry their DialogResult).</summary>
-		protected static void Answer(MethodInvoker action, DialogResult result)
+		/// <summary>Presses the message box's button of that name (Mono's buttons do not all carry their DialogResult); tells whether one was pressed.</summary>
+		protected static bool Answer(MethodInvoker action, DialogResult result)
 		{
+			bool answered = false;
 			WhileModal(action, delegate(Form open)
 			{
 				foreach(Control control in open.Controls)
@@ -172,11 +173,13 @@ namespace Whiteboard.Tests
 					if(button != null && button.Text.Replace("&", "") == result.ToString())
 					{
 						button.PerformClick();
+						answered = true;
 						return true;
 					}
 				}
 				return false;
 			});
+			return answered;
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Runtime.Serialization;
 
 namespace DrawControl
 {
@@ -59,6 +60,26 @@ namespace DrawControl
 	[Serializable]
 	public class GraphList : List<GraphBase>
 	{
+	}
+
+	/// <summary>Lets a project file make only graphs and the values they are made of, whoever wrote the file.</summary>
+	public class GraphListBinder : SerializationBinder
+	{
+		private static readonly Type[] parts = {typeof(GraphList), typeof(Guid), typeof(Color), typeof(Point), typeof(List<Point>), typeof(FontStyle), typeof(Bitmap)};
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = typeof(GraphBase).Assembly.GetType(typeName, false);
+			if(type == null || typeof(GraphBase).IsAssignableFrom(type) == false)
+			{
+				type = Array.Find(parts, delegate(Type part) { return part.FullName == typeName; });
+			}
+			if(type == null)
+			{
+				throw new SerializationException(typeName + " is no part of a whiteboard project.");
+			}
+			return type;
+		}
 	}
 	#endregion
 
