@@ -2501,6 +2501,8 @@ namespace Whiteboard
 		#region BackgroundFromFile
 		private void mnuItemBackgroundFromFile_Click(object sender, System.EventArgs e)
 		{
+			openFileDialog1.Filter = FileFilterInsertFromFile;
+			openFileDialog1.FileName = "";
 			if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
 			{
 				canvas.SetBackgroundImage(new Bitmap(openFileDialog1.FileName), true, true);

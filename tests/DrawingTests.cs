@@ -101,7 +101,11 @@ namespace Whiteboard.Tests
 		[Test]
 		public void BackgroundFromFileIsDrawnAtItsSizeOrFittedAndClearRemovesIt()
 		{
-			WithFile(delegate { Click("mnuItemBackgroundFromFile_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), BluePicture(), 1);
+			// File > Open, cancelled, leaves the dialog set for project files
+			FileDialog dialog = (FileDialog)Get(form, "openFileDialog1");
+			WhileModal(delegate { Click("mnuItemFileOpen_Click", null); }, delegate { ((Button)Get(dialog, "cancelButton")).PerformClick(); return true; });
+			WithFile(delegate { Click("mnuItemBackgroundFromFile_Click", null); }, dialog, BluePicture(), 1);
+			Assert.AreEqual(Get(form, "FileFilterInsertFromFile"), dialog.Filter);
 			Point farCorner = new Point(canvas.ClientSize.Width - 40, canvas.ClientSize.Height - 40);
 			Assert.AreEqual(Color.Blue.ToArgb(), PixelOfDrawing(15, 5).ToArgb());
 			Assert.AreEqual(Color.White.ToArgb(), PixelOfDrawing(farCorner.X, farCorner.Y).ToArgb());
