@@ -3093,13 +3093,14 @@ namespace Whiteboard
 					}
 					break;
 				case WM_QUERYENDSESSION:
-					// Catch messages from GUI to shut down!
+					// Catch messages from GUI to shut down! The form's own closing runs first, while it still has its canvas
+					base.WndProc(ref m);
 					if(canvas != null)
 					{
 						canvas = null;
 					}
 					Dispose(true);
-					break;
+					return;
 				case WM_DESTROY:
 					break;
 			}
