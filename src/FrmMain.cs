@@ -1639,6 +1639,7 @@ namespace Whiteboard
 			GraphicsPath path = GetGraphicsPathRoundedEdges(bounds, 8f);
 			Pen pen = new Pen(Color.Transparent, 1f);
 			graphics.DrawPath(pen, path);
+			pen.Dispose();
 			this.Region = new System.Drawing.Region(path);
 			base.OnPaint(e);
 		}
@@ -2352,6 +2353,10 @@ namespace Whiteboard
 		#region Edit
 		private void lEdit_Click(object sender, System.EventArgs e)
 		{
+			if(currentMergeMenu != null)
+			{
+				currentMergeMenu.Dispose();
+			}
 			currentMergeMenu = new ContextMenu();
 			currentMergeMenu.MergeMenu(contextMenuUndo);
 			currentMergeMenu.MergeMenu(contextMenuSeparator);
@@ -2479,6 +2484,10 @@ namespace Whiteboard
 		#region Options
 		private void lOptions_Click(object sender, System.EventArgs e)
 		{
+			if(currentMergeMenu != null)
+			{
+				currentMergeMenu.Dispose();
+			}
 			currentMergeMenu = new ContextMenu();
 			currentMergeMenu.MergeMenu(contextMenuBackground);
 			ContextMenu coloring = new ContextMenu();
@@ -2984,6 +2993,10 @@ namespace Whiteboard
 		#region canvas_ShowContextMenu
 		private void canvas_ShowContextMenu(int whichMenu, Point point)
 		{
+			if(currentMergeMenu != null)
+			{
+				currentMergeMenu.Dispose();
+			}
 			Point movedPoint = new Point(point.X, point.Y+panelControlBox.Height+panelMainMenu.Height);
 			switch(whichMenu)
 			{
