@@ -27,6 +27,12 @@ namespace Whiteboard.Tests
 			Tool("tbSelect");
 		}
 
+		/// <summary>File > Open, choosing that project file.</summary>
+		private void OpenProject(string path)
+		{
+			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), path, 1);
+		}
+
 		/// <summary>Right-clicks the canvas; while FrmMain's menu is up, inMenu acts in it. Returns the menu's last entry.</summary>
 		private string RightClick(int x, int y, MethodInvoker inMenu)
 		{
@@ -181,20 +187,20 @@ namespace Whiteboard.Tests
 			Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.No);
 			Assert.AreEqual(0, canvas.GraphList.Count);
 
-			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), project, 1);
+			OpenProject(project);
 			Assert.AreEqual(2, canvas.GraphList.Count);
 			Assert.AreEqual(second, canvas.GraphList[1].Id);
 
 			Rectangles(1);
 			Answer(delegate { Click("mnuItemFileNew_Click", null); }, DialogResult.Yes);
 			Assert.AreEqual(0, canvas.GraphList.Count);
-			WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), project, 1);
+			OpenProject(project);
 			Assert.AreEqual(3, canvas.GraphList.Count);
 
 			string junk = TempFile(".swb");
 			File.WriteAllText(junk, "not a project");
 			canvas.UndoStatus = false;
-			Answer(delegate { WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1); }, DialogResult.OK);
+			Answer(delegate { OpenProject(junk); }, DialogResult.OK);
 			Assert.AreEqual(3, canvas.GraphList.Count);
 
 			// A file from elsewhere that holds graphs of a kind no whiteboard makes is not opened
@@ -204,7 +210,7 @@ namespace Whiteboard.Tests
 			{
 				new BinaryFormatter().Serialize(stream, foreign);
 			}
-			Answer(delegate { WithFile(delegate { Click("mnuItemFileOpen_Click", null); }, (FileDialog)Get(form, "openFileDialog1"), junk, 1); }, DialogResult.OK);
+			Answer(delegate { OpenProject(junk); }, DialogResult.OK);
 			Assert.AreEqual(3, canvas.GraphList.Count);
 		}
 
