@@ -167,7 +167,7 @@ namespace Whiteboard
 
 		private bool bTitleCheckerRun = true;
 
-		private Color[] color = new Color[]
+		private Color[] colors = new Color[]
 		{Color.FromArgb(0,0,0),//0
 			Color.FromArgb(153,51,0),
 			Color.FromArgb(51,51,0),
@@ -291,7 +291,7 @@ namespace Whiteboard
 		private System.Windows.Forms.MenuItem mnuItemBackgroundFromClipboard;
 		private System.Windows.Forms.MenuItem mnuItemBackgroundClear;
 		private System.Windows.Forms.MenuItem mnuItemBackground;
-		private System.Windows.Forms.MenuItem mnuItemBackroundSeparator;
+		private System.Windows.Forms.MenuItem mnuItemBackgroundSeparator;
 		private System.Windows.Forms.MenuItem mnuItemBackgroundAutomatically;
 		#endregion
 		private Panel panelToolBar;
@@ -530,7 +530,7 @@ namespace Whiteboard
 			this.mnuItemBackgroundFromFile = new System.Windows.Forms.MenuItem();
 			this.mnuItemBackgroundFromClipboard = new System.Windows.Forms.MenuItem();
 			this.mnuItemBackgroundClear = new System.Windows.Forms.MenuItem();
-			this.mnuItemBackroundSeparator = new System.Windows.Forms.MenuItem();
+			this.mnuItemBackgroundSeparator = new System.Windows.Forms.MenuItem();
 			this.mnuItemBackgroundAutomatically = new System.Windows.Forms.MenuItem();
 			this.contextMenuWidth = new System.Windows.Forms.ContextMenu();
 			this.mnuItemWidth = new System.Windows.Forms.MenuItem();
@@ -853,19 +853,19 @@ namespace Whiteboard
 			this.mnuItemFontStyleRegular.Checked = true;
 			this.mnuItemFontStyleRegular.Index = 2;
 			this.mnuItemFontStyleRegular.Text = "Regular";
-			this.mnuItemFontStyleRegular.Click += new System.EventHandler(this.mnuItemStyleFontRegular_Click);
+			this.mnuItemFontStyleRegular.Click += new System.EventHandler(this.mnuItemFontStyleRegular_Click);
 			// 
 			// mnuItemFontStyleStrikeout
 			// 
 			this.mnuItemFontStyleStrikeout.Index = 3;
 			this.mnuItemFontStyleStrikeout.Text = "Strikeout";
-			this.mnuItemFontStyleStrikeout.Click += new System.EventHandler(this.mnuItemStyleFontStrikeout_Click);
+			this.mnuItemFontStyleStrikeout.Click += new System.EventHandler(this.mnuItemFontStyleStrikeout_Click);
 			// 
 			// mnuItemFontStyleUnderline
 			// 
 			this.mnuItemFontStyleUnderline.Index = 4;
 			this.mnuItemFontStyleUnderline.Text = "Underline";
-			this.mnuItemFontStyleUnderline.Click += new System.EventHandler(this.mnuItemStyleFontUnderline_Click);
+			this.mnuItemFontStyleUnderline.Click += new System.EventHandler(this.mnuItemFontStyleUnderline_Click);
 			// 
 			// panelControlBox
 			// 
@@ -1170,7 +1170,7 @@ namespace Whiteboard
             this.mnuItemBackgroundFromFile,
             this.mnuItemBackgroundFromClipboard,
             this.mnuItemBackgroundClear,
-            this.mnuItemBackroundSeparator,
+            this.mnuItemBackgroundSeparator,
             this.mnuItemBackgroundAutomatically});
 			this.mnuItemBackground.Text = "Background";
 			// 
@@ -1192,10 +1192,10 @@ namespace Whiteboard
 			this.mnuItemBackgroundClear.Text = "Clear";
 			this.mnuItemBackgroundClear.Click += new System.EventHandler(this.mnuItemBackgroundClear_Click);
 			// 
-			// mnuItemBackroundSeparator
+			// mnuItemBackgroundSeparator
 			// 
-			this.mnuItemBackroundSeparator.Index = 3;
-			this.mnuItemBackroundSeparator.Text = "-";
+			this.mnuItemBackgroundSeparator.Index = 3;
+			this.mnuItemBackgroundSeparator.Text = "-";
 			// 
 			// mnuItemBackgroundAutomatically
 			// 
@@ -1752,9 +1752,9 @@ namespace Whiteboard
 				{
 					MenuItem item = new MenuItem();
 					item.OwnerDraw = true;
-					item.DrawItem += new DrawItemEventHandler(this.DrawItems);
-					item.MeasureItem += new MeasureItemEventHandler(this.MeasureItems);
-					item.Click += new System.EventHandler(this.ClickItems);
+					item.DrawItem += new DrawItemEventHandler(this.DrawColorItems);
+					item.MeasureItem += new MeasureItemEventHandler(this.MeasureColorItems);
+					item.Click += new System.EventHandler(this.ClickColorItems);
 					contextMenuColors.MenuItems.Add(item);
 					if(row == 0)
 					{
@@ -1764,7 +1764,7 @@ namespace Whiteboard
 			}
 		}
 
-		private void DrawItems(object sender, DrawItemEventArgs e)
+		private void DrawColorItems(object sender, DrawItemEventArgs e)
 		{
 			Rectangle colorRect = new Rectangle(e.Bounds.X - 3, e.Bounds.Y + 1, 14, 14);
 			MenuItem item = (MenuItem)sender;
@@ -1779,21 +1779,21 @@ namespace Whiteboard
 			}
 			e.Graphics.FillRectangle(backBrush, new Rectangle(e.Bounds.X - 4, e.Bounds.Y, 16, 16));
 			backBrush.Dispose();
-			Brush colorBrush = new SolidBrush(color[item.Index]);
+			Brush colorBrush = new SolidBrush(colors[item.Index]);
 			e.Graphics.FillRectangle(colorBrush, colorRect);
 			colorBrush.Dispose();
 		}
 
-		private void MeasureItems(object sender, MeasureItemEventArgs e)
+		private void MeasureColorItems(object sender, MeasureItemEventArgs e)
 		{
 			e.ItemHeight = 16;
 			e.ItemWidth = 16;
 		}
 
-		private void ClickItems(object sender, System.EventArgs e)
+		private void ClickColorItems(object sender, System.EventArgs e)
 		{
 			MenuItem item = (MenuItem)sender;
-			Color penColor = color[item.Index];
+			Color penColor = colors[item.Index];
 			if(canvas.IsRightMouseDown == false)
 			{
 				canvas.SetPenColor(penColor, true);
@@ -2414,7 +2414,7 @@ namespace Whiteboard
 		}
 		#endregion
 
-		#region SentToBack
+		#region SendToBack
 		private void mnuItemEditSendToBack_Click(object sender, System.EventArgs e)
 		{
 			canvas.SetSendToBack();
@@ -2754,7 +2754,7 @@ namespace Whiteboard
 		#endregion
 
 		#region Regular
-		private void mnuItemStyleFontRegular_Click(object sender, System.EventArgs e)
+		private void mnuItemFontStyleRegular_Click(object sender, System.EventArgs e)
 		{
 			if(canvas.IsRightMouseDown == false)
 			{
@@ -2771,7 +2771,7 @@ namespace Whiteboard
 		#endregion
 
 		#region Underline
-		private void mnuItemStyleFontUnderline_Click(object sender, System.EventArgs e)
+		private void mnuItemFontStyleUnderline_Click(object sender, System.EventArgs e)
 		{
 			if(canvas.IsRightMouseDown == false)
 			{
@@ -2788,7 +2788,7 @@ namespace Whiteboard
 		#endregion
 
 		#region Strikeout
-		private void mnuItemStyleFontStrikeout_Click(object sender, System.EventArgs e)
+		private void mnuItemFontStyleStrikeout_Click(object sender, System.EventArgs e)
 		{
 			if(canvas.IsRightMouseDown == false)
 			{

@@ -30,7 +30,7 @@ namespace Whiteboard.Tests
 		[Test]
 		public void ToolsDrawTheirShapeInPenColourAndWidthWhileTheCursorIsKeptInside()
 		{
-			Click("ClickItems", ((ContextMenu)Get(form, "contextMenuColors")).MenuItems[16]);
+			Click("ClickColorItems", ((ContextMenu)Get(form, "contextMenuColors")).MenuItems[16]);
 			Click("ClickWidthItems", ((ContextMenu)Get(form, "contextMenuWidths")).MenuItems[4]);
 			string[] tools = {"tbLine", "tbArrow", "tbRectangle", "tbEllipse", "tbFreeHand"};
 			Type[] kinds = {typeof(LineGraph), typeof(ArrowGraph), typeof(RectangleGraph), typeof(EllipseGraph), typeof(FreehandGraph)};
@@ -118,7 +118,7 @@ namespace Whiteboard.Tests
 		[Test]
 		public void SaveAsPictureWritesTheDrawingWithoutSelectionMarks()
 		{
-			Click("ClickItems", ((ContextMenu)Get(form, "contextMenuColors")).MenuItems[16]);
+			Click("ClickColorItems", ((ContextMenu)Get(form, "contextMenuColors")).MenuItems[16]);
 			Tool("tbRectangle");
 			Drag(20, 20, 60, 50);
 			canvas.SelectAll();

@@ -145,7 +145,7 @@ namespace Whiteboard.Tests
 			MenuItem width8 = ((ContextMenu)Get(form, "contextMenuWidths")).MenuItems[7];
 
 			Assert.AreEqual("Background", RightClick(400, 250, delegate { Assert.IsFalse(canvas.IsRightMouseDown); }));
-			Assert.AreEqual("Width", RightClick(40, 35, delegate { Click("ClickItems", red); }));
+			Assert.AreEqual("Width", RightClick(40, 35, delegate { Click("ClickColorItems", red); }));
 			RightClick(40, 35, delegate { Click("ClickWidthItems", width8); });
 			Assert.AreEqual(Color.FromArgb(255, 0, 0), canvas.GraphList[0].Color);
 			Assert.AreEqual(8, canvas.GraphList[0].Width);
