@@ -1951,19 +1951,19 @@ namespace Whiteboard
 			if(e.Button == MouseButtons.Left && this.WindowState != FormWindowState.Maximized)
 			{
 				Panel currentPanel = (Panel)sender;
-				if((System.Object)currentPanel == (System.Object)panelRight)
+				if(currentPanel == panelRight)
 				{
 					mouseDownPoint = new Point(e.X,e.Y);
 					Cursor.Current = Cursors.SizeWE;
 				}
 				else
-					if((System.Object)currentPanel == (System.Object)panelBottom)
+					if(currentPanel == panelBottom)
 				{
 					mouseDownPoint = new Point(e.X,e.Y);
 					Cursor.Current = Cursors.SizeNS;
 				}
 				else
-					if((System.Object)currentPanel == (System.Object)panelCorner)
+					if(currentPanel == panelCorner)
 				{
 					mouseDownPoint = new Point(e.X,e.Y);
 					Cursor.Current = Cursors.SizeNWSE;
@@ -1986,7 +1986,7 @@ namespace Whiteboard
 			if(this.WindowState != FormWindowState.Maximized)
 			{
 				Panel currentPanel = (Panel)sender;
-				if((System.Object)currentPanel == (System.Object)panelRight)
+				if(currentPanel == panelRight)
 				{
 					Cursor.Current = Cursors.SizeWE;
 					if(e.Button == MouseButtons.Left)
@@ -1996,7 +1996,7 @@ namespace Whiteboard
 					}
 				}
 				else
-					if((System.Object)currentPanel == (System.Object)panelBottom)
+					if(currentPanel == panelBottom)
 				{
 					Cursor.Current = Cursors.SizeNS;
 					if(e.Button == MouseButtons.Left)
@@ -2006,7 +2006,7 @@ namespace Whiteboard
 					}
 				}
 				else
-					if((System.Object)currentPanel == (System.Object)panelCorner)
+					if(currentPanel == panelCorner)
 				{
 					Cursor.Current = Cursors.SizeNWSE;
 					if(e.Button == MouseButtons.Left)
@@ -2021,14 +2021,14 @@ namespace Whiteboard
 			//If Mouse Button down and formResizable becomes true it is time to resize
 			if(e.Button == MouseButtons.Left && formResizeable == true)
 			{
-				Size temp = new Size(this.Width + (e.X - mouseDownPoint.X), this.Height + (e.Y - mouseDownPoint.Y));
-				if(temp.Width > MinimumSize.Width && ((resizeXY | resizeX) == true))
+				Size newSize = new Size(this.Width + (e.X - mouseDownPoint.X), this.Height + (e.Y - mouseDownPoint.Y));
+				if(newSize.Width > MinimumSize.Width && ((resizeXY | resizeX) == true))
 				{
-					this.Width = temp.Width;
+					this.Width = newSize.Width;
 				}
-				if(temp.Height > MinimumSize.Height && ((resizeXY | resizeY) == true))
+				if(newSize.Height > MinimumSize.Height && ((resizeXY | resizeY) == true))
 				{
-					this.Height = temp.Height;
+					this.Height = newSize.Height;
 				}
 				Refresh();
 			}
@@ -2181,16 +2181,16 @@ namespace Whiteboard
 		#region Label mouse methods
 		private void label_MouseEnter(object sender, System.EventArgs e)
 		{
-			Label tempLabel = (Label)sender;
-			tempLabel.BackColor = SystemColors.Highlight;
-			tempLabel.ForeColor = SystemColors.HighlightText;
+			Label label = (Label)sender;
+			label.BackColor = SystemColors.Highlight;
+			label.ForeColor = SystemColors.HighlightText;
 		}
 
 		private void label_MouseLeave(object sender, System.EventArgs e)
 		{
-			Label tempLabel = (Label)sender;
-			tempLabel.BackColor = this.BackColor;
-			tempLabel.ForeColor = Color.Black;
+			Label label = (Label)sender;
+			label.BackColor = this.BackColor;
+			label.ForeColor = Color.Black;
 		}
 		#endregion
 
@@ -2446,8 +2446,7 @@ namespace Whiteboard
 			openFileDialog1.FileName = "";
 			if(this.openFileDialog1.ShowDialog() == DialogResult.OK)
 			{
-				ToolBarButtonClickEventArgs test = new ToolBarButtonClickEventArgs(tbSelect);
-				toolBar1_ButtonClick(tbSelect, test);
+				toolBar1_ButtonClick(tbSelect, new ToolBarButtonClickEventArgs(tbSelect));
 				canvas.SetPictureImage(new Bitmap(openFileDialog1.FileName), 0, 0);
 			}
 			nullRightMouseDownOnPoint();
@@ -2472,8 +2471,7 @@ namespace Whiteboard
 
 			if(Clipboard.GetDataObject().GetDataPresent(DataFormats.Bitmap))
 			{
-				ToolBarButtonClickEventArgs test = new ToolBarButtonClickEventArgs(tbSelect);
-				toolBar1_ButtonClick(tbSelect, test);
+				toolBar1_ButtonClick(tbSelect, new ToolBarButtonClickEventArgs(tbSelect));
 				canvas.SetPictureImage((System.Drawing.Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap), 0 ,0);
 			}
 			nullRightMouseDownOnPoint();
@@ -2686,8 +2684,7 @@ namespace Whiteboard
 
 		private FontFamily GetFontFamily(string familyName)
 		{
-			FontFamily f = new FontFamily(familyName);
-			return f;
+			return new FontFamily(familyName);
 		}
 		#endregion
 
@@ -3108,10 +3105,7 @@ namespace Whiteboard
 				case WM_QUERYENDSESSION:
 					// Catch messages from GUI to shut down! The form's own closing runs first, while it still has its canvas
 					base.WndProc(ref m);
-					if(canvas != null)
-					{
-						canvas = null;
-					}
+					canvas = null;
 					Dispose(true);
 					return;
 				case WM_DESTROY:
@@ -3299,14 +3293,7 @@ namespace Whiteboard
 
 				resourceManager = ResourceManager.CreateFileBasedResourceManager(resourceName, parentDir, null);
 
-				if (resourceManager.GetString("ToolTipSelection").CompareTo(null) == 0)
-				{
-					retVal = false;
-				}
-				else
-				{
-					retVal = true;
-				}
+				retVal = resourceManager.GetString("ToolTipSelection") != null;
 			}
 			catch
 			{
