@@ -212,7 +212,7 @@ namespace Whiteboard
 		// Serialize Process threads from clipboard
 		private Thread m_cProcessThread;
 		
-		#region for canvas realtime drawing speeder
+		#region Rounded form path, kept while the form keeps its size
 		private RectangleF? prevRectGraphPath;
 		private GraphicsPath prevGraphPath;
 		#endregion
