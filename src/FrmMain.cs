@@ -2801,7 +2801,7 @@ namespace Whiteboard
 		}
 		#endregion
 
-		#region necessary
+		#region Uncheck fontstyle
 		private void UncheckMenuItemFontStyle()
 		{
 			mnuItemFontStyleBold.Checked = false;
