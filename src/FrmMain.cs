@@ -1519,6 +1519,7 @@ namespace Whiteboard
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.FrmMain_Closing);
 			this.Load += new System.EventHandler(this.FrmMain_Load);
 			this.Resize += new System.EventHandler(this.FrmMain_Resize);
+			this.Move += new System.EventHandler(this.FrmMain_Resize);
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FrmMain_KeyDown);
 			this.panelControlBox.ResumeLayout(false);
 			this.panelControlBox.PerformLayout();

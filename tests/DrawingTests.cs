@@ -56,6 +56,30 @@ namespace Whiteboard.Tests
 		}
 
 		[Test]
+		public void ADragAfterTheWindowMovedDrawsWhereTheMouseWentAndIsHeldAtTheCanvasEdge()
+		{
+			// Moved by its title bar, which has the mouse captured: the bounds then taken must not hold the cursor
+			Panel titleBar = (Panel)Get(form, "panelControlBox");
+			Point start = form.Location;
+			titleBar.Capture = true;
+			Call(form, "panelControlBox_MouseDown", titleBar, new MouseEventArgs(MouseButtons.Left, 1, 50, 5, 0));
+			Call(form, "panelControlBox_MouseMove", titleBar, new MouseEventArgs(MouseButtons.Left, 1, 20, 25, 0));
+			Assert.AreEqual(new Point(start.X - 30, start.Y + 20), form.Location);
+			Tool("tbLine");
+			Cursor.Position = new Point(600, 600);
+			Drag(10, 10, 200, 100);
+			Assert.AreEqual(new Point(600, 600), Cursor.Position);
+			Assert.AreEqual(1, canvas.GraphList.Count);
+			// Released and moved again: the bounds follow the window to the canvas's edge
+			titleBar.Capture = false;
+			form.Location = new Point(form.Left + 40, form.Top);
+			Point edge = canvas.PointToScreen(Point.Empty);
+			Cursor.Position = new Point(0, edge.Y + 50);
+			Drag(10, 10, 200, 100);
+			Assert.AreEqual(new Point(edge.X, edge.Y + 50), Cursor.Position);
+		}
+
+		[Test]
 		public void TextToolWritesTheTypedTextInTheChosenFontAndAnEmptyBoxAddsNothing()
 		{
 			Click("mnuItemFontFamilyCourierNew_Click", null);

@@ -657,9 +657,10 @@ namespace DrawControl
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			// While a button is down the cursor is kept inside OwnerBounds (Mono's Cursor.Clip does nothing)
+			// While a button is down the cursor is kept inside OwnerBounds (Mono's Cursor.Clip does nothing);
+			// bounds taken while the mouse was captured have no size (Mono's Cursor.Clip then reads empty) and keep nothing
 			Point cursor = Cursor.Position;
-			if(e.Button != MouseButtons.None && OwnerBounds.IsEmpty == false && OwnerBounds.Contains(cursor) == false)
+			if(e.Button != MouseButtons.None && OwnerBounds.Width > 0 && OwnerBounds.Height > 0 && OwnerBounds.Contains(cursor) == false)
 			{
 				Cursor.Position = new Point(Math.Max(OwnerBounds.Left, Math.Min(OwnerBounds.Right - 1, cursor.X)), Math.Max(OwnerBounds.Top, Math.Min(OwnerBounds.Bottom - 1, cursor.Y)));
 			}
